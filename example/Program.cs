@@ -12,7 +12,11 @@ public class Program {
 	
 	public static void Main(string[] args) {
 		if(args.Length>0 && args[0]=="battle")	battle();
-		else	hangar();
+		else {
+			Environment.SetEnvironmentVariable("http_proxy",ad_server.url);
+			ad_server.start();
+			hangar();
+		}
 		
 		string line;
 		while((line=Console.ReadLine())!=null) {
@@ -35,12 +39,29 @@ public class Program {
 	// as NGUI does: the message goes to the object whose component has that method
 	static void send(string method,object[] args) {
 		GameObject target=Engine.objects.FirstOrDefault(g=>g.activeSelf && g.components.Any(c=>c.GetType().GetMethods().Any(m=>m.Name==method)));
+		UICamera ui_camera=UnityEngine.Object.FindObjectOfType<UICamera>();
 		if(!target)	Console.WriteLine("no button sends "+method);
+		else if(ui_camera && !ui_camera.enabled)	Console.WriteLine("UI camera off: "+method+" not sent");
 		else	target.SendMessage(method,args);
 	}
 	
-	// the hangar: mainbar_ui with its labels and objects named after its fields, and three planes
+	// the hangar: mainbar_ui with its labels and objects named after its fields, three planes, and
+	// the camera with the ad module; the ad plane covers the 800 x 480 screen, its close button at the top right
 	public static mainbar_ui hangar() {
+		GameObject camera=new GameObject("camera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		lduniad ad=camera.AddComponent<lduniad>();
+		ad.ad_plane=hidden(new GameObject("ad_plane"));
+		ad.ad_plane.AddComponent<Renderer>();
+		ad.ad_plane.AddComponent<BoxCollider>().size=new Vector3(800,480,1);
+		ad.ad_plane.transform.position=new Vector3(400,240,10);
+		ad.close_button=new GameObject("close_button");
+		ad.close_button.AddComponent<BoxCollider>().size=new Vector3(60,60,1);
+		ad.close_button.transform.parent=ad.ad_plane.transform;
+		ad.close_button.transform.localPosition=new Vector3(360,200,-1);
+		
+
 		bullet=hidden(new GameObject("bullet"));
 		mainbar_ui ui=new GameObject("mainbar_ui").AddComponent<mainbar_ui>();
 		foreach(FieldInfo f in typeof(mainbar_ui).GetFields()) {

@@ -33,6 +33,7 @@ public class lduniad : MonoBehaviour
 	{
 		this.lduniad_url = "http://adserver.example/lduniad/lduniad.php";
 		this.start_time = Time.time;
+		this.StartCoroutine_Auto(this.mark_lunch());
 		this.showed = false;
 		this.uicamera = UnityEngine.Object.FindObjectOfType<UICamera>();
 		this.ad_tex = null;

@@ -38,7 +38,7 @@ public static class Physics {
 	public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float max_distance) {
 		hit = default(RaycastHit);
 		Vector3 d = direction.normalized;
-		foreach (GameObject g in Engine.objects.Where(g => g.activeSelf))
+		foreach (GameObject g in Engine.objects.Where(g => g.activeInHierarchy))
 			foreach (BoxCollider box in g.components.OfType<BoxCollider>()) {
 				Vector3 low = g.transform.position + box.center - box.size * 0.5f, high = low + box.size;
 				float near = 0, far = max_distance;

@@ -59,6 +59,8 @@ public class GameObject : Object {
 		Engine.objects.Add(this);
 	}
 
+	public bool activeInHierarchy { get { return activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
+
 	public void SetActive(bool value) {
 		if (value != activeSelf && Engine.frame_count > 0) Console.WriteLine(name + (value ? " shown" : " hidden"));
 		activeSelf = value;
@@ -105,7 +107,14 @@ public class Component : Object {
 }
 
 public class Behaviour : Component {
-	public bool enabled = true;
+	bool enabled_ = true;
+	public bool enabled {
+		get { return enabled_; }
+		set {
+			if (value != enabled_) Console.WriteLine(GetType().Name + (value ? " on" : " off"));
+			enabled_ = value;
+		}
+	}
 }
 
 public class MonoBehaviour : Behaviour {
@@ -179,7 +188,7 @@ public static class Engine {
 
 	public static void frame() {
 		frame_count++;
-		List<MonoBehaviour> all = objects.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+		List<MonoBehaviour> all = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 		foreach (MonoBehaviour m in all.Where(m => !m.started && m)) {
 			m.started = true;
 			m.call("Start");

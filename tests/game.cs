@@ -15,6 +15,11 @@ public class game : IDisposable {
 		PlayerPrefs.DeleteAll();
 		loading.plane_id=0;
 		loading.gamestart=false;
+		lduniad.ad_info_cache=null;
+		lduniad.showed_ad_id=null;
+		lduniad.last_show_time=0;
+		lduniad.not_first_lunch=false;
+		Environment.SetEnvironmentVariable("http_proxy",ad_server.url);
 		Console.SetOut(screen);
 	}
 	
