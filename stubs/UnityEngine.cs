@@ -103,7 +103,6 @@ public class Component : Object {
 	public Transform transform { get { return gameObject.transform; } }
 	public string tag { get { return gameObject.tag; } }
 	public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-	public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 }
 
 public class Behaviour : Component {
@@ -224,7 +223,6 @@ public struct Vector2 {
 	public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
 	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return Vector3.Lerp(a, b, t); }
-	public override string ToString() { return "(" + x.ToString("f2") + ", " + y.ToString("f2") + ")"; }
 }
 
 public struct Vector3 {
@@ -241,7 +239,6 @@ public struct Vector3 {
 	public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-	public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
