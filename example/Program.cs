@@ -17,6 +17,7 @@ public class Program {
 			ad_server.start();
 			hangar();
 		}
+		Engine.frame();
 		
 		string line;
 		while((line=Console.ReadLine())!=null) {
