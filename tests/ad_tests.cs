@@ -5,7 +5,7 @@ using Xunit;
 public class ad_tests : game {
 	lduniad	ad;
 	
-	// the hangar with its ad module; Random's first value picks the first ad: 0.249 the first, 0.816 the narrow third
+	// the hangar with its ad module; Random's first value picks the ad by weight: 0.249 the first, 0.726 the second
 	lduniad open(int seed,float seconds) {
 		Random.InitState(seed);
 		Program.hangar();
@@ -76,11 +76,16 @@ public class ad_tests : game {
 	}
 	
 	[Fact]
-	public void a_picture_too_narrow_is_not_shown() {
+	public void a_picture_too_narrow_is_not_kept_nor_shown() {
 		using WebApplication server=ad_server.start();
-		open(4,7);
-		Assert.Equal(2,ad.cur_ad_id);
+		open(0,7);
+		ad.ad_tex=null;
+		lduniad.tex_cache[1]=null;
+		lduniad.ad_info_cache.ad_info[1].pic="http://adserver.example/lduniad/pic/narrow.png";
+		ad.StartCoroutine_Auto(ad.download_ad_tex());
+		Engine.frame();
 		ad.check_show_ad();
+		Assert.Null(lduniad.tex_cache[1]);
 		Assert.False(ad.ad_plane.activeSelf);
 	}
 	
