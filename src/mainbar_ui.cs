@@ -128,7 +128,7 @@ public class mainbar_ui : MonoBehaviour {
 			print(PlayerPrefs.GetString("game_start_time"));
 		}
 		
-		System.TimeSpan	t	=	System.DateTime.Now - System.DateTime.Parse("5/28/2014 1:00:00 AM");
+		System.TimeSpan	t	=	System.DateTime.Now - System.DateTime.Parse("5/28/2014 1:00:00 AM",System.Globalization.CultureInfo.InvariantCulture);
 		
 		if(!loading.gamestart)	{
 			yield return new WaitForSeconds(2.5f);

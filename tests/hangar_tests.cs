@@ -35,6 +35,19 @@ public class hangar_tests : game {
 	}
 	
 	[Fact]
+	public void open_shows_the_start_bar_on_a_device_with_day_first_dates() {
+		var culture=System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture=new System.Globalization.CultureInfo("en-GB");
+		try{
+			open(0);
+			Assert.True(ui.startbar.activeSelf);
+		}
+		finally{
+			System.Globalization.CultureInfo.CurrentCulture=culture;
+		}
+	}
+	
+	[Fact]
 	public void open_pays_the_rating_reward_once() {
 		PlayerPrefs.SetInt("rating",1);
 		open(100);
