@@ -29,17 +29,17 @@ public class ai_sys : MonoBehaviour
         this.enemytag = "Player";
         this.find_near_enemy();
         this.ai();
-        this.next_runaway = 0 + 0;
+        this.next_runaway = 0;
 
-        this.ai_level = 0 + 2.2f + (PlayerPrefs.GetInt("mission") / (0 + 10.1f));
-        if (this.ai_level > 0 + 7)
+        this.ai_level = 2.2f + (PlayerPrefs.GetInt("mission") / 10.1f);
+        if (this.ai_level > 7)
         {
-            this.ai_level = 0 + 7;
+            this.ai_level = 7;
         }
-        yield return new WaitForSeconds(0 + 0.1f);
-        if (transform.localScale.x > 0 + 1.1f)
+        yield return new WaitForSeconds(0.1f);
+        if (transform.localScale.x > 1.1f)
         {
-            this.ai_level = PlayerPrefs.GetInt("mission") / (0 + 50.1f) + 5.4f;
+            this.ai_level = PlayerPrefs.GetInt("mission") / 50.1f + 5.4f;
         }
     }
 
@@ -47,9 +47,9 @@ public class ai_sys : MonoBehaviour
     {
         GameObject ua = default(GameObject);
 
-        this.enemy_dis = 0 + 9999;
+        this.enemy_dis = 9999;
         this.enemy_all = GameObject.FindGameObjectsWithTag(this.enemytag);
-        for (int _check = 0 + 0; _check < this.enemy_all.Length; _check++)
+        for (int _check = 0; _check < this.enemy_all.Length; _check++)
         {
             if (object.ReferenceEquals(this.enemy_all[_check].transform.root.gameObject, this.transform.root.gameObject))
             {
@@ -60,14 +60,14 @@ public class ai_sys : MonoBehaviour
         this.enemy_bad = ua;
         var _enemy = default(GameObject);
         var _enemy_array = this.enemy_all;
-        for (int _enemyIter = 0 + 0; _enemyIter < _enemy_array.Length; _enemyIter++)
+        for (int _enemyIter = 0; _enemyIter < _enemy_array.Length; _enemyIter++)
         {
-            _enemy = (GameObject)_enemy_array[_enemyIter];
-            if ((bool)_enemy)
+            _enemy = _enemy_array[_enemyIter];
+            if (_enemy)
             {
                 var _now_dis = default(float);
                 _now_dis = Vector3.Distance(this.transform.position, _enemy.transform.position);
-                if (this.check_aim(0 + 0.1f, _enemy))
+                if (this.check_aim(0.1f, _enemy))
                 {
                     if (this.enemy_dis > _now_dis)
                     {
@@ -85,7 +85,7 @@ public class ai_sys : MonoBehaviour
                 }
             }
         }
-        if (!(bool)this.enemy)
+        if (!this.enemy)
         {
             this.enemy = this.enemy_bad;
             this.enemy_dis = this.enemy_bad_dis;
@@ -94,50 +94,50 @@ public class ai_sys : MonoBehaviour
 
     public virtual void ai()
     {
-        if (this.action != 0 + 4)
+        if (this.action != 4)
         {
-            if (this.enemy_dis > 0 + 100)
+            if (this.enemy_dis > 100)
             {
-                this.trackspeed = UnityEngine.Random.value * (0 + 2.5f) + (0 + 1);
-                this.action = 0 + 1;
+                this.trackspeed = UnityEngine.Random.value * 2.5f + 1;
+                this.action = 1;
             }
             else
             {
-                if (this.enemy_dis > 0 + 50 && this.enemy_dis <= 0 + 100)
+                if (this.enemy_dis > 50 && this.enemy_dis <= 100)
                 {
-                    if (!(UnityEngine.Random.value <= 0 + 0.7f * ((this.ai_level + 0 + 3) / (0 + 8.1f))))
+                    if (!(UnityEngine.Random.value <= 0.7f * ((this.ai_level + 3) / 8.1f)))
                     {
                         this.rot();
-                        this.action = 0 + 0;
+                        this.action = 0;
                     }
                     else
                     {
-                        this.trackspeed = UnityEngine.Random.value * 2 * ((this.ai_level + 0 + 3) / (0 + 8.1f)) + (0 + 2);
-                        this.action = 0 + 1;
+                        this.trackspeed = UnityEngine.Random.value * 2 * ((this.ai_level + 3) / 8.1f) + 2;
+                        this.action = 1;
                     }
                 }
                 else
                 {
-                    if (this.enemy_dis <= 0 + 50)
+                    if (this.enemy_dis <= 50)
                     {
-                        if (!(UnityEngine.Random.value <= 0 + 0.7f * ((this.ai_level + 0 + 4) / (0 + 9.1f))))
+                        if (!(UnityEngine.Random.value <= 0.7f * ((this.ai_level + 4) / 9.1f)))
                         {
                             this.rot();
-                            this.action = 0 + 0;
+                            this.action = 0;
                         }
                         else
                         {
-                            this.trackspeed = UnityEngine.Random.value * 2 * ((this.ai_level + 0 + 3) / (0 + 8.1f)) + (0 + 2);
-                            this.action = 0 + 1;
+                            this.trackspeed = UnityEngine.Random.value * 2 * ((this.ai_level + 3) / 8.1f) + 2;
+                            this.action = 1;
                         }
                     }
                 }
             }
 
-            if (this.transform.position.y > UnityEngine.Random.Range(0 + 300, 0 + 400))
+            if (this.transform.position.y > UnityEngine.Random.Range(300, 400))
             {
                 this.go_lower();
-                this.action = 0 + 3;
+                this.action = 3;
             }
             this.no_crash();
         }
@@ -145,18 +145,18 @@ public class ai_sys : MonoBehaviour
 
     public virtual void no_crash()
     {
-        if (this.action != 0 + 4)
+        if (this.action != 4)
         {
             var _hit = default(RaycastHit);
-            Physics.Raycast(this.transform.position, this.transform.forward, out _hit, 0 + 500);
-            if ((bool)_hit.collider)
+            Physics.Raycast(this.transform.position, this.transform.forward, out _hit, 500);
+            if (_hit.collider)
             {
                 if (_hit.collider.tag == "ground")
                 {
-                    if (!(_hit.distance >= 0 + 25))
+                    if (!(_hit.distance >= 25))
                     {
                         this.go_higher();
-                        this.action = 0 + 2;
+                        this.action = 2;
                     }
                 }
             }
@@ -167,56 +167,56 @@ public class ai_sys : MonoBehaviour
     {
         if (Time.time > this.next_rot)
         {
-            this.move_dir = new Vector2(UnityEngine.Random.Range(0 - 0.99f, 0 + 0.99f), UnityEngine.Random.Range(0 - 0.05f, 0 + 0.05f));
-            this.next_rot = Time.time + UnityEngine.Random.value + (0 + 1.3f);
+            this.move_dir = new Vector2(UnityEngine.Random.Range(-0.99f, 0.99f), UnityEngine.Random.Range(-0.05f, 0.05f));
+            this.next_rot = Time.time + UnityEngine.Random.value + 1.3f;
         }
     }
 
     public virtual void turn_around()
     {
-        if (UnityEngine.Random.value > 0 + 0.5f)
+        if (UnityEngine.Random.value > 0.5f)
         {
-            this.move_dir = new Vector2(0 + 1, UnityEngine.Random.Range(0 - 0.05f, 0 + 0.05f));
+            this.move_dir = new Vector2(1, UnityEngine.Random.Range(-0.05f, 0.05f));
         }
         else
         {
-            this.move_dir = new Vector2(0 - 1, UnityEngine.Random.Range(0 - 0.05f, 0 + 0.05f));
+            this.move_dir = new Vector2(-1, UnityEngine.Random.Range(-0.05f, 0.05f));
         }
     }
 
     public virtual void go_higher()
     {
-        this.move_dir = new Vector2(UnityEngine.Random.Range(0 - 0.99f, 0 + 0.99f), UnityEngine.Random.Range(0 + 0.2f, 0 + 0.5f));
+        this.move_dir = new Vector2(UnityEngine.Random.Range(-0.99f, 0.99f), UnityEngine.Random.Range(0.2f, 0.5f));
     }
 
     public virtual void go_lower()
     {
-        this.move_dir = new Vector2(UnityEngine.Random.Range(0 - 0.99f, 0 + 0.99f), UnityEngine.Random.Range(0 - 0.8f, 0 - 0.2f));
+        this.move_dir = new Vector2(UnityEngine.Random.Range(-0.99f, 0.99f), UnityEngine.Random.Range(-0.8f, -0.2f));
     }
 
     public virtual void run_away()
     {
-        if (!(this.next_runaway > 0 + 0))
+        if (!(this.next_runaway > 0))
         {
-            if (!(UnityEngine.Random.value <= 0 + 0.5f * ((this.ai_level + 0 + 3) / (0 + 8))))
+            if (!(UnityEngine.Random.value <= 0.5f * ((this.ai_level + 3) / 8)))
             {
                 this.turn_around();
-                this.action = 0 + 0;
+                this.action = 0;
             }
             else
             {
-                this.trackspeed = UnityEngine.Random.value + (0 + 3);
-                this.action = 0 + 1;
+                this.trackspeed = UnityEngine.Random.value + 3;
+                this.action = 1;
             }
-            this.next_runaway = 0 + 2;
+            this.next_runaway = 2;
         }
-        if (!(UnityEngine.Random.value <= 0 + 0.15f * ((this.ai_level + 0 + 3) / (0 + 8))))
+        if (!(UnityEngine.Random.value <= 0.15f * ((this.ai_level + 3) / 8)))
         {
-            this.plane_sys.do_addspeed(UnityEngine.Random.Range((0 + 0.2f), (0 + 1.5f)));
+            this.plane_sys.do_addspeed(UnityEngine.Random.Range(0.2f, 1.5f));
         }
         else
         {
-            this.plane_sys.yanjingshe_time = (0 + 1.2f);
+            this.plane_sys.yanjingshe_time = 1.2f;
         }
     }
 
@@ -225,36 +225,36 @@ public class ai_sys : MonoBehaviour
         this.dotvector = Vector3.Dot(this.transform.forward, (enemy_in.transform.position - this.transform.position).normalized);
         if (this.dotvector > acc)
         {
-            return 1 == 1;
+            return true;
         }
         else
         {
-            if (this.dotvector > 0 + 0.85f)
+            if (this.dotvector > 0.85f)
             {
-                this.trackspeed = UnityEngine.Random.value + (0 + 4);
-                if (!(this.transform.position.y >= 0 + 300))
+                this.trackspeed = UnityEngine.Random.value + 4;
+                if (!(this.transform.position.y >= 300))
                 {
-                    this.action = 0 + 1;
+                    this.action = 1;
                 }
             }
-            return 0 == 1;
+            return false;
         }
     }
 
     public virtual void attack()
     {
-        for (int _check = 0 + 0; _check < this.enemy_all.Length; _check++)
+        for (int _check = 0; _check < this.enemy_all.Length; _check++)
         {
-            if (this.action != 0 + 4)
+            if (this.action != 4)
             {
-                if ((bool)this.enemy_all[_check])
+                if (this.enemy_all[_check])
                 {
-                    if (this.check_aim(0 + 0.95f, this.enemy_all[_check]) && (bool)this.plane_sys.sniper_sys && !(UnityEngine.Random.value <= (0 + 0.99f) - this.ai_level / (0 + 15.4f)))
+                    if (this.check_aim(0.95f, this.enemy_all[_check]) && this.plane_sys.sniper_sys && !(UnityEngine.Random.value <= 0.99f - this.ai_level / 15.4f))
                     {
                         this.plane_sys.sniper_fire();
-                        if ((bool)this.enemy)
+                        if (this.enemy)
                         {
-                            if (!(this.enemy_dis >= 0 + 80))
+                            if (!(this.enemy_dis >= 80))
                             {
                                 this.plane_sys.shootgun_fire();
                             }
@@ -262,16 +262,16 @@ public class ai_sys : MonoBehaviour
                     }
                     else
                     {
-                        if (this.check_aim(0 + 0.9f, this.enemy_all[_check]))
+                        if (this.check_aim(0.9f, this.enemy_all[_check]))
                         {
-                            if ((bool)this.enemy)
+                            if (this.enemy)
                             {
-                                if (!(this.enemy_dis >= 0 + 80))
+                                if (!(this.enemy_dis >= 80))
                                 {
                                     this.plane_sys.shootgun_fire();
                                 }
                             }
-                            this.plane_sys.machinegun_firetime = 0 + 0.5f;
+                            this.plane_sys.machinegun_firetime = 0.5f;
                         }
                     }
                 }
@@ -281,41 +281,41 @@ public class ai_sys : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(this.next_runaway <= 0 + 0))
+        if (!(this.next_runaway <= 0))
         {
             this.next_runaway -= Time.deltaTime;
         }
         this.move_dir = this.move_dir.normalized;
-        if (this.action == 0 + 0)
+        if (this.action == 0)
         {
-            this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * (0 + 5));
+            this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * 5);
         }
         else
         {
-            if (this.action == 0 + 1)
+            if (this.action == 1)
             {
-                if ((bool)this.enemy)
+                if (this.enemy)
                 {
                     this.enemy_dir = (this.enemy.transform.position - this.transform.position).normalized;
                 }
-                this.transform.forward = Vector3.Lerp(this.transform.forward, this.enemy_dir, Time.deltaTime * (0 + 0.5f + this.trackspeed / (0 + 6)));
+                this.transform.forward = Vector3.Lerp(this.transform.forward, this.enemy_dir, Time.deltaTime * (0.5f + this.trackspeed / 6));
                 this.plane_sys.move_dir = Vector3.MoveTowards(this.plane_sys.move_dir, Vector2.zero, Time.deltaTime);
             }
             else
             {
-                if (this.action == 0 + 2)
+                if (this.action == 2)
                 {
-                    this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * (0 + 5));
+                    this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * 5);
                 }
                 else
                 {
-                    if (this.action == 0 + 3)
+                    if (this.action == 3)
                     {
-                        this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * (0 + 5));
+                        this.plane_sys.move_dir = Vector2.Lerp(this.plane_sys.move_dir, this.move_dir, Time.deltaTime * 5);
                     }
                     else
                     {
-                        if (this.action == 0 + 4)
+                        if (this.action == 4)
                         {
                         }
                     }
@@ -326,8 +326,8 @@ public class ai_sys : MonoBehaviour
 
     public virtual void Main()
     {
-        InvokeRepeating("find_near_enemy", 0 + 1, 0 + 0.3f + UnityEngine.Random.value);
-        InvokeRepeating("ai", 0 + 1, 0 + 0.5f + UnityEngine.Random.value * (0 + 0.8f));
-        InvokeRepeating("attack", 0 + 5, 0 + 0.2f + UnityEngine.Random.value * (0 + 0.3f));
+        InvokeRepeating("find_near_enemy", 1, 0.3f + UnityEngine.Random.value);
+        InvokeRepeating("ai", 1, 0.5f + UnityEngine.Random.value * 0.8f);
+        InvokeRepeating("attack", 5, 0.2f + UnityEngine.Random.value * 0.3f);
     }
 }
