@@ -61,8 +61,8 @@ public class lduniad : MonoBehaviour
 		}
 		if (object.ReferenceEquals(lduniad.showed_ad_id, null))
 		{
-			lduniad.showed_ad_id = new int[0 + 1];
-			lduniad.showed_ad_id[0] = 0 + 99;
+			lduniad.showed_ad_id = new int[1];
+			lduniad.showed_ad_id[0] = 99;
 		}
 		if (!object.ReferenceEquals(lduniad.showed_ad_id, null))
 		{
@@ -85,25 +85,25 @@ public class lduniad : MonoBehaviour
 
 	public virtual System.Collections.IEnumerator mark_lunch()
 	{
-		yield return new WaitForSeconds(0 + 6);
+		yield return new WaitForSeconds(6);
 		lduniad.not_first_lunch = true;
 	}
 
 	public virtual void check_show_ad()
 	{
 		float _ad_time_space = default(float);
-		_ad_time_space = 0 + 200;
+		_ad_time_space = 200;
 		if (!object.ReferenceEquals(lduniad.ad_info_cache, null))
 		{
 			_ad_time_space = lduniad.ad_info_cache.time_space;
 		}
-		if (Time.time - this.start_time > 0 + 3 && lduniad.not_first_lunch || (!lduniad.not_first_lunch && Time.time - this.start_time > 0 + 6))
+		if (Time.time - this.start_time > 3 && lduniad.not_first_lunch || (!lduniad.not_first_lunch && Time.time - this.start_time > 6))
 		{
-			if (Time.time - lduniad.last_show_time > _ad_time_space || lduniad.last_show_time == 0 + 0)
+			if (Time.time - lduniad.last_show_time > _ad_time_space || lduniad.last_show_time == 0)
 			{
-				if (!this.showed && (bool)this.ad_tex && !object.ReferenceEquals(lduniad.ad_info_cache, null))
+				if (!this.showed && this.ad_tex && !object.ReferenceEquals(lduniad.ad_info_cache, null))
 				{
-					if (this.ad_tex.width >= 0 + 700)
+					if (this.ad_tex.width >= 700)
 					{
 						lduniad.last_show_time = Time.time;
 						this.show_ad();
@@ -145,20 +145,20 @@ public class lduniad : MonoBehaviour
 
 	public virtual void get_next_show_ad_id()
 	{
-		this.cur_ad_id = 0 + 99;
+		this.cur_ad_id = 99;
 		float _rnd_num = default(float);
 		float _weight = default(float);
 		float _weight_sum = default(float);
 		_rnd_num = UnityEngine.Random.value;
 		if (!object.ReferenceEquals(lduniad.ad_info_cache, null))
 		{
-			if (lduniad.last_show_time == 0 + 0)
+			if (lduniad.last_show_time == 0)
 			{
-				for (int _i = 0 + 0; _i < lduniad.ad_info_cache.ad_info.Length; _i++)
+				for (int _i = 0; _i < lduniad.ad_info_cache.ad_info.Length; _i++)
 				{
 					_weight_sum += lduniad.ad_info_cache.ad_info[_i].weight;
 				}
-				for (int _j = 0 + 0; _j < lduniad.ad_info_cache.ad_info.Length; _j++)
+				for (int _j = 0; _j < lduniad.ad_info_cache.ad_info.Length; _j++)
 				{
 					_weight += lduniad.ad_info_cache.ad_info[_j].weight;
 					if (_rnd_num <= _weight / _weight_sum)
@@ -170,23 +170,23 @@ public class lduniad : MonoBehaviour
 						}
 					}
 				}
-				if (this.cur_ad_id == 0 + 99)
+				if (this.cur_ad_id == 99)
 				{
-					this.cur_ad_id = UnityEngine.Random.Range(0 + 0, lduniad.ad_info_cache.ad_info.Length);
+					this.cur_ad_id = UnityEngine.Random.Range(0, lduniad.ad_info_cache.ad_info.Length);
 				}
 			}
 			else
 			{
-				for (int _i = 0 + 0; _i < lduniad.ad_info_cache.ad_info.Length; _i++)
+				for (int _i = 0; _i < lduniad.ad_info_cache.ad_info.Length; _i++)
 				{
-					if (lduniad.ad_info_cache.ad_info[_i].only_first == 0 + 0)
+					if (lduniad.ad_info_cache.ad_info[_i].only_first == 0)
 					{
 						_weight_sum += lduniad.ad_info_cache.ad_info[_i].weight;
 					}
 				}
-				for (int _j = 0 + 0; _j < lduniad.ad_info_cache.ad_info.Length; _j++)
+				for (int _j = 0; _j < lduniad.ad_info_cache.ad_info.Length; _j++)
 				{
-					if (lduniad.ad_info_cache.ad_info[_j].only_first == 0 + 0)
+					if (lduniad.ad_info_cache.ad_info[_j].only_first == 0)
 					{
 						_weight += lduniad.ad_info_cache.ad_info[_j].weight;
 						if (_rnd_num <= _weight / _weight_sum)
@@ -199,20 +199,20 @@ public class lduniad : MonoBehaviour
 						}
 					}
 				}
-				if (this.cur_ad_id == 0 + 99)
+				if (this.cur_ad_id == 99)
 				{
-					this.cur_ad_id = UnityEngine.Random.Range(0 + 0, lduniad.ad_info_cache.ad_info.Length);
-					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 0 + 1)
+					this.cur_ad_id = UnityEngine.Random.Range(0, lduniad.ad_info_cache.ad_info.Length);
+					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 1)
 					{
-						this.cur_ad_id = UnityEngine.Random.Range(0 + 0, lduniad.ad_info_cache.ad_info.Length);
+						this.cur_ad_id = UnityEngine.Random.Range(0, lduniad.ad_info_cache.ad_info.Length);
 					}
-					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 0 + 1)
+					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 1)
 					{
-						this.cur_ad_id = UnityEngine.Random.Range(0 + 0, lduniad.ad_info_cache.ad_info.Length);
+						this.cur_ad_id = UnityEngine.Random.Range(0, lduniad.ad_info_cache.ad_info.Length);
 					}
-					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 0 + 1)
+					if (lduniad.ad_info_cache.ad_info[this.cur_ad_id].only_first == 1)
 					{
-						this.cur_ad_id = UnityEngine.Random.Range(0 + 0, lduniad.ad_info_cache.ad_info.Length);
+						this.cur_ad_id = UnityEngine.Random.Range(0, lduniad.ad_info_cache.ad_info.Length);
 					}
 				}
 			}
@@ -230,7 +230,7 @@ public class lduniad : MonoBehaviour
 			{
 				if (_www.texture)
 				{
-					if (_www.texture.width > 0 + 760)
+					if (_www.texture.width > 760)
 					{
 						this.ad_tex = _www.texture;
 						lduniad.tex_cache[this.cur_ad_id] = this.ad_tex;
@@ -248,7 +248,7 @@ public class lduniad : MonoBehaviour
 	public virtual void show_ad()
 	{
 		this.ad_plane.GetComponent<Renderer>().material.mainTexture = this.ad_tex;
-		if ((bool)this.uicamera)
+		if (this.uicamera)
 		{
 			this.uicamera.enabled = false;
 		}
@@ -257,8 +257,7 @@ public class lduniad : MonoBehaviour
 		this.showed = true;
 		if (!lduniad.showed_ad_id.Contains(this.cur_ad_id))
 		{
-			var _array = (UnityScript.Lang.Array)null;
-			_array = new UnityScript.Lang.Array((System.Collections.IEnumerable)lduniad.showed_ad_id);
+			var _array = new UnityScript.Lang.Array(lduniad.showed_ad_id);
 			_array.Add(this.cur_ad_id);
 			lduniad.showed_ad_id = _array.ToBuiltin(typeof(int)) as int[];
 		}
@@ -273,7 +272,7 @@ public class lduniad : MonoBehaviour
 
 	public virtual void close_ad()
 	{
-		if ((bool)this.uicamera)
+		if (this.uicamera)
 		{
 			this.uicamera.enabled = true;
 		}
@@ -285,12 +284,12 @@ public class lduniad : MonoBehaviour
 	{
 		if (this.in_show)
 		{
-			if (Input.GetMouseButtonUp(0 + 0))
+			if (Input.GetMouseButtonUp(0))
 			{
 				var _ray = default(Ray);
 				_ray = this.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
 				var _hit = default(RaycastHit);
-				if (Physics.Raycast(_ray, out _hit, 0 + 100))
+				if (Physics.Raycast(_ray, out _hit, 100))
 				{
 					if (object.ReferenceEquals(_hit.collider.gameObject, this.ad_plane))
 					{
