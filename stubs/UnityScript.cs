@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript runtime's Array, as the game's converted scripts use it.
+// Stand-in for the UnityScript runtime's Array, as the game's scripts use it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
